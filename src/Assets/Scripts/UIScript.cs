@@ -73,9 +73,9 @@ public class UIScript : MonoBehaviour {
 			PlayerPrefs.SetInt ("UnlockedLevels", PlayerPrefs.GetInt ("UnlockedLevels") + 1);
 		}
 		
-		RateusStuff ();
-
 		Time.timeScale = 0.001f;
+
+		RateusStuff ();
 
 	}
 
