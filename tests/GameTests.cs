@@ -248,6 +248,9 @@ public class GameTests
 		Assert.Equal (1, Pref ("LevelNumber"));
 		Assert.Equal (1, Pref ("UnlockedLevels"));
 		Assert.True (Shown ("Level2"));
+		PlayerPrefs.SetInt ("LevelNumber", 0);
+		Play ("GamePlay", "Skipfunction", "SkipYes");
+		Assert.Equal (1, Pref ("UnlockedLevels"));
 	}
 
 	[Fact]
@@ -267,6 +270,9 @@ public class GameTests
 		Play ("GamePlay", "LevelCompletefunction");
 		Assert.Equal (2, Pref ("UnlockedLevels"));
 		Assert.False (Shown ("Nextbtn"));
+		PlayerPrefs.SetInt ("UnlockedLevels", 19);
+		Play ("GamePlay", "LevelCompletefunction");
+		Assert.Equal (19, Pref ("UnlockedLevels"));
 		PlayerPrefs.SetInt ("LevelNumber", 3);
 		Play ("GamePlay", "LevelCompletefunction", "RateUS1OK");
 		Assert.True (Shown ("RateUS2"));

@@ -69,7 +69,7 @@ public class UIScript : MonoBehaviour {
 	{
 		PlayerPrefs.SetInt ("TotalCoines", PlayerPrefs.GetInt ("TotalCoines") + 100);
 
-		if (PlayerPrefs.GetInt ("LevelNumber") == PlayerPrefs.GetInt ("UnlockedLevels")) {
+		if (PlayerPrefs.GetInt ("LevelNumber") == PlayerPrefs.GetInt ("UnlockedLevels") && PlayerPrefs.GetInt ("UnlockedLevels") < 19) {
 			PlayerPrefs.SetInt ("UnlockedLevels", PlayerPrefs.GetInt ("UnlockedLevels") + 1);
 		}
 		
@@ -215,7 +215,8 @@ public class UIScript : MonoBehaviour {
 
 		if (PlayerPrefs.GetInt ("LevelNumber") < 19) {
 			PlayerPrefs.SetInt ("LevelNumber", PlayerPrefs.GetInt ("LevelNumber") + 1);
-			PlayerPrefs.SetInt ("UnlockedLevels", PlayerPrefs.GetInt ("UnlockedLevels")+1);
+			if (PlayerPrefs.GetInt ("LevelNumber") > PlayerPrefs.GetInt ("UnlockedLevels"))
+				PlayerPrefs.SetInt ("UnlockedLevels", PlayerPrefs.GetInt ("UnlockedLevels")+1);
 		}
 		Time.timeScale = 1;
 		Loading.SetActive (true);
