@@ -65,8 +65,7 @@ public class GameManager : MonoBehaviour {
 			Gameover = false;
 		} else {
 			if (Timer < 10) {
-				Text t = timertxt.GetComponent<Text> ();
-				t.color = Color.red;
+				timertxt.color = Color.red;
 			}
 			timertxt.text = minutes + ":" + seconds;
 		}

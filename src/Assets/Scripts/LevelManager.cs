@@ -13,7 +13,7 @@ public class LevelManager : MonoBehaviour {
 		unlockedLevels = PlayerPrefs.GetInt ("UnlockedLevels");
 
 		for (int i = 0; i <= unlockedLevels; i++) {
-			buttons [i].GetComponent<Button> ().interactable = true;
+			buttons [i].interactable = true;
 		}
 
 		if (Application.platform == RuntimePlatform.Android) {
