@@ -3,11 +3,10 @@ using UnityEngine;
 public class freemodeplayer : MonoBehaviour {
 
 
-	 int CycleNumber,playernumber;
+	 int CycleNumber;
 	GameObject _player;
 	public GameObject[] CyclePrefabs;
 	public Transform PlayerPosition;
-	camSwitcher camplayer;
 
 	void Awake()
 	{
